@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class Tower : MonoBehaviour
+{
+    [SerializeField]
+    public int cost;
+}
