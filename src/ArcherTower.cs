@@ -67,8 +67,15 @@ public class ArcherTower : MonoBehaviour
     {
         // The arrow is set up and only then enabled, so OnEnable has a target.
         GameObject Archer = Instantiate(archerPrefab, fireSpot.transform.position, transform.rotation);
-        Archer.GetComponent<Archer>().target = target;
-        Archer.GetComponent<Archer>().enabled = true;
+        if (Archer.GetComponent<Bullet2>() != null)
+        {
+            Archer.GetComponent<Bullet2>().target = target;
+        }
+        else
+        {
+            Archer.GetComponent<Archer>().target = target;
+            Archer.GetComponent<Archer>().enabled = true;
+        }
         target = null;
     }
 }

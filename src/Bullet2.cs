@@ -29,8 +29,7 @@ public class Bullet2 : MonoBehaviour
             Enemy_Movements enemy = other.GetComponent<Enemy_Movements>();
             if (enemy != null)
             {
-                float slowDownFactor = 0.5f;
-                enemy.SlowDown(slowDownFactor);
+                enemy.SlowDown(slowFactor);
                 Debug.Log("Enemy slowed down by factor: " + slowFactor);
             }
 

@@ -25,9 +25,10 @@ public class CountDown : MonoBehaviour
 
     void DisplayTime(float timeToDisplay)
     {
-        // The format rounds to whole seconds, so "Start!" replaces any value under half a second.
+        // The format rounds to whole seconds, so "Start!" replaces any value under half a second;
+        // the last step can go just below zero, which .NET formats as "-0s".
         countDownUI.text = timeToDisplay.ToString("0s");
-        if (countDownUI.text == "0s") {
+        if (countDownUI.text == "0s" || countDownUI.text == "-0s") {
             countDownUI.text = "Start!";
         }
     }

@@ -65,8 +65,8 @@ public class RoundManager : MonoBehaviour
         // it.
         foreach (Enemy enemy in currRound.enemies)
         {
-            enemySpawner.Spawn(enemy);
             enemySpawner.spawnInterval = enemy.spawnInterval;
+            enemySpawner.Spawn(enemy);
             yield return new WaitUntil(() => enemySpawner.spawned == true);
             enemySpawner.Reset();
         }

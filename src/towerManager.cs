@@ -36,8 +36,8 @@ public class towerManager : MonoBehaviour
     public TMP_Text note;
 
     /// <summary>
-    /// Handlers are added here every time it is enabled, and nothing here removes them, so each
-    /// toggle of the menu adds one more handler per action.
+    /// Handlers are added here every time it is enabled and removed in OnDisable, so each press runs
+    /// each handler once however often the menu is toggled.
     /// </summary>
     private void OnEnable()
     {
@@ -222,12 +222,17 @@ public class towerManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Hides the ray, clears the UI selection and the chosen tower, so reopening the menu starts
-    /// with nothing chosen.
+    /// Takes the handlers off, hides the ray, clears the UI selection and the chosen tower, so
+    /// reopening the menu starts with nothing chosen.
     /// </summary>
     private void OnDisable()
     {
         resetHighlight();
+
+        build.performed -= buildTower;
+        enableDestroy.performed -= enableDestroyMode;
+        enableDestroy.canceled -= disableDestroyMode;
+        destroy.performed -= destroyTower;
 
         rayInteractor.gameObject.SetActive(false);
 

@@ -12,7 +12,7 @@ public class towerUpgrader : MonoBehaviour
     {
         if (Input.GetKeyUp(KeyCode.U))
         {
-            Instantiate(higherlevelTower, this.transform.position, this.transform.rotation);
+            Instantiate(higherlevelTower, this.transform.position, this.transform.rotation).transform.SetParent(this.transform.parent);
             Destroy(this.gameObject);
         }
     }
