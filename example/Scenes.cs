@@ -165,7 +165,7 @@ public static class Scenes
             var bullet = s.AddComponent<Bullet2>();
             bullet.fireSpeed = 10;
             bullet.damage = 3;
-            bullet.slowFactor = 0.5f;
+            bullet.slowFactor = 0.4f;
             Collider<SphereCollider>(s, true).radius = 0.3f;
             return s;
         });
