@@ -20,7 +20,7 @@ public static class Program
         string line;
         while ((line = Console.ReadLine()) != null)
         {
-            Command(line);
+            Engine.Guard(() => Command(line));
         }
     }
 
