@@ -61,7 +61,7 @@ namespace UnityEngine
                     f.SetValue(c, f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : Activator.CreateInstance(f.FieldType));
                 }
             }
-            if (live && activeInHierarchy && c is Behaviour b) Engine.Wake(b);
+            if (c is Behaviour b && live && activeInHierarchy) Engine.Wake(b);
             return c;
         }
 

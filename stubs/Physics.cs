@@ -135,7 +135,7 @@ namespace UnityEngine
         {
             var colliders = Colliders();
             var touched = new HashSet<(Collider, Collider)>();
-            foreach (var body in colliders.Select(c => c.GetComponent<Rigidbody>()).Where(b => b != null).Distinct().ToList())
+            foreach (var body in Engine.objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<Rigidbody>()).Where(b => b != null).ToList())
             {
                 body.velocity += (Vector3.down * 9.81f + body.force / body.mass) * Time.deltaTime;
                 body.force = Vector3.zero;
