@@ -15,7 +15,8 @@ public class Enemy {
             if(prefab != null) {
                 return prefab.name;
             }
-            return enemyName;
+            // No prefab yet, so no name to give.
+            return "";
         }
     }
 

@@ -46,13 +46,15 @@ public class Heart : MonoBehaviour
             healthbar.SetHealth(health);
         }
 
-        // Health is clamped to 0 so the bar never goes negative, but every further hit at or below
-        // 0 starts EndGame again.
+        // Only the hit that takes health to 0 starts EndGame; health is then clamped to 0.
         if (health <= 0)
         {
+            if (health + damage > 0)
+            {
+                StartCoroutine(roundManager.EndGame(false));
+                Debug.Log("heart destroyed!");
+            }
             health = 0;
-            StartCoroutine(roundManager.EndGame(false));
-            Debug.Log("heart destroyed!");
         }
     }
 }

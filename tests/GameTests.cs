@@ -53,6 +53,8 @@ public class GameTests
     public void RoundsCountDownPayTheirGoldSpawnTheirGroupsAndEndInAWin()
     {
         Engine.Load("Castle");
+        // A wave entry with no prefab yet spawns nothing and is logged without a name.
+        Get<Round>("Round2").enemies.Insert(0, new Enemy());
         Play("wait 1");
         Assert.Equal(("1", "4s", "20"), (Text("RoundText"), Text("CountDownText"), Text("GoldText")));
         Play("wait 4.5");
@@ -69,7 +71,7 @@ public class GameTests
             Play("wait 1");
             KillEnemies();
         }
-        Assert.Equal(1, Printed("Start spawn [4] enemy (Enemy)"));
+        Assert.Equal((1, 1), (Printed("Start spawn [0] enemy ()"), Printed("Start spawn [4] enemy (Enemy)")));
         Assert.True(Find("Win").activeInHierarchy);
         Assert.False(Find("Loss").activeSelf);
         Play("wait 5");
