@@ -66,15 +66,15 @@ public class ArcherTower : MonoBehaviour
     private void Fire()
     {
         // The arrow is set up and only then enabled, so OnEnable has a target.
-        GameObject Archer = Instantiate(archerPrefab, fireSpot.transform.position, transform.rotation);
-        if (Archer.GetComponent<Bullet2>() != null)
+        GameObject arrow = Instantiate(archerPrefab, fireSpot.transform.position, transform.rotation);
+        if (arrow.GetComponent<Bullet2>() != null)
         {
-            Archer.GetComponent<Bullet2>().target = target;
+            arrow.GetComponent<Bullet2>().target = target;
         }
         else
         {
-            Archer.GetComponent<Archer>().target = target;
-            Archer.GetComponent<Archer>().enabled = true;
+            arrow.GetComponent<Archer>().target = target;
+            arrow.GetComponent<Archer>().enabled = true;
         }
         target = null;
     }

@@ -19,8 +19,8 @@ public class CannonBall : MonoBehaviour
         }
         else
         {
-            GameObject prefab = Instantiate(explosionEffectPrefab, transform.position, Quaternion.identity);
-            prefab.SetActive(true);
+            GameObject explosionEffect = Instantiate(explosionEffectPrefab, transform.position, Quaternion.identity);
+            explosionEffect.SetActive(true);
 
             foreach (Collider collider in Physics.OverlapSphere(transform.position, range))
             {
@@ -33,7 +33,7 @@ public class CannonBall : MonoBehaviour
             }
 
             Destroy(gameObject);
-            Destroy(prefab, 1f);
+            Destroy(explosionEffect, 1f);
         }
     }
 }

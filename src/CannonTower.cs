@@ -92,26 +92,26 @@ public class CannonTower : MonoBehaviour
         if (rb != null)
         {
             Vector3 direction = targetPosition - cannonMuzzle.position;
-            // This is the squared distance, so the bands are squared lengths: under 25 means under
-            // 5 units, and 155 and above means about 12.4 units or more.
-            float distance = Mathf.Abs(direction.sqrMagnitude);
-            if (distance < 25f)
+            // The bands are squared lengths: under 25 means under 5 units, and 155 and above means
+            // about 12.4 units or more.
+            float squaredDistance = Mathf.Abs(direction.sqrMagnitude);
+            if (squaredDistance < 25f)
             {
                 cannonSpeed = 2f;
             }
-            else if (distance >= 25f && distance < 45f)
+            else if (squaredDistance >= 25f && squaredDistance < 45f)
             {
                 cannonSpeed = 3f;
             }
-            else if (distance >= 45f && distance < 85f)
+            else if (squaredDistance >= 45f && squaredDistance < 85f)
             {
                 cannonSpeed = 4f;
             }
-            else if (distance >= 85f && distance < 115f)
+            else if (squaredDistance >= 85f && squaredDistance < 115f)
             {
                 cannonSpeed = 5f;
             }
-            else if (distance >= 115f && distance < 155f)
+            else if (squaredDistance >= 115f && squaredDistance < 155f)
             {
                 cannonSpeed = 6f;
             }

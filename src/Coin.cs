@@ -23,9 +23,9 @@ public class Coin : MonoBehaviour
     {
         if (Target != null)
         {
-            Vector3 targetLocation = (Target.transform.position - transform.position).normalized;
+            Vector3 direction = (Target.transform.position - transform.position).normalized;
             // Moves 10 units per second.
-            transform.Translate(targetLocation * 10 * Time.deltaTime, Space.World);
+            transform.Translate(direction * 10 * Time.deltaTime, Space.World);
         }
     }
 

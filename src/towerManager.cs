@@ -78,11 +78,11 @@ public class towerManager : MonoBehaviour
                 spawnPosition.y = highlightedGridSquare.transform.position.y + 0.2f;
                 spawnPosition.z = highlightedGridSquare.transform.position.z;
 
-                GameObject build = Object.Instantiate(towerSelection.selectedTowerPrefab, spawnPosition, Quaternion.identity);
-                build.transform.rotation = Quaternion.LookRotation((highlightedGridSquare.transform.right) * -1f);
+                GameObject tower = Object.Instantiate(towerSelection.selectedTowerPrefab, spawnPosition, Quaternion.identity);
+                tower.transform.rotation = Quaternion.LookRotation((highlightedGridSquare.transform.right) * -1f);
 
                 // The tower is made a child of the square, which is how hasTower later finds it.
-                build.transform.SetParent(highlightedGridSquare.transform);
+                tower.transform.SetParent(highlightedGridSquare.transform);
 
                 // Clearing the highlight stops a second press from building again until the ray
                 // moves to a square.
