@@ -94,7 +94,7 @@ public class CannonTower : MonoBehaviour
             Vector3 direction = targetPosition - cannonMuzzle.position;
             // The bands are squared lengths: under 25 means under 5 units, and 155 and above means
             // about 12.4 units or more.
-            float squaredDistance = Mathf.Abs(direction.sqrMagnitude);
+            float squaredDistance = direction.sqrMagnitude;
             if (squaredDistance < 25f)
             {
                 cannonSpeed = 2f;
@@ -122,8 +122,7 @@ public class CannonTower : MonoBehaviour
 
             // Horizontal speed goes up with distance, and a fixed upward impulse on top gives the
             // arc.
-            Vector3 velocity = direction.normalized * cannonSpeed;
-            rb.velocity = velocity;
+            rb.velocity = direction.normalized * cannonSpeed;
 
             rb.AddForce(Vector3.up * fireForce, ForceMode.Impulse);
         }

@@ -65,7 +65,7 @@ public class towerManager : MonoBehaviour
         if (towerSelection.selectedTowerPrefab != null && highlightedGridSquare != null && hasTower(highlightedGridSquare.transform) == false && destroyEnabled == false)
         {
             int cost = towerSelection.selectedTowerPrefab.GetComponent<Tower>().cost;
-            if (coinManager.currentCoins >= towerSelection.selectedTowerPrefab.GetComponent<Tower>().cost)
+            if (coinManager.currentCoins >= cost)
             {
                 // Gold is taken before the tower is made.
                 coinManager.setCurrentGold(coinManager.currentCoins - cost);
